@@ -64,6 +64,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
             {
                 container.RegisterType<IWBMeshManager, WBMeshManager>();
                 container.RegisterType<IWBConfigurationMgr, WBConfigurationMgr>();
+                container.RegisterType<IModelManagementProgressProvider, ConfigurationManagementProgressProvider>();
             }
 
             /// <summary>

@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Melmedex.Libraries.MathObjects;
+
+namespace Melmedex.Study.Core.AnsCoreObjects.Logic
+{
+    /// <summary>
+    /// Converts native value lists into managed collections.
+    /// </summary>
+    public static class ListCppCreationFactory
+    {
+        /// <summary>
+        /// Points from a float list, three values a point.
+        /// </summary>
+        public static IEnumerable<Point3D> ConvertFloatListCppsTo3DPoints(Array values)
+        {
+            return ToPoints(((float[])values).Select(v => (double)v).ToArray());
+        }
+
+        /// <summary>
+        /// Points from a double list, three values a point.
+        /// </summary>
+        public static IEnumerable<Point3D> ConvertDoubleListCppsTo3DPoints(Array values)
+        {
+            return ToPoints((double[])values);
+        }
+
+        public static ICollection<T> CreateCollectionInstance<T>(IEnumerable<T> values)
+        {
+            return values.ToList();
+        }
+
+        private static IEnumerable<Point3D> ToPoints(double[] values)
+        {
+            for (var i = 0; i + 2 < values.Length; i += 3)
+            {
+                yield return new Point3D(values[i], values[i + 1], values[i + 2]);
+            }
+        }
+    }
+}
