@@ -2,6 +2,9 @@
 // region catalog imports and the mesh import data they leave.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Melmedex.Common.Interop.DSPartMgr;
 using Melmedex.Common.Interop.AnsCoreObjects;
 using Melmedex.Study.Core.CfgMgmt.Contracts.Enums;
 
@@ -38,6 +41,35 @@ namespace Melmedex.Common.Interop.WBConfigMgr
         void get_TopoReferenceString(uint topologyReferenceId, ref string topologyReferenceString);
     }
 
+    /// <summary>What a region catalog import made: its mesh assembly, regions and their components.</summary>
+    public class CMMeshImport : ICMMeshImport
+    {
+        internal readonly Dictionary<uint, string> Regions = new Dictionary<uint, string>();
+        internal readonly List<uint> ComponentIds = new List<uint>();
+        internal string FileType;
+
+        public uint AssemblyMeshId { get; internal set; }
+
+        public IAnsUINTColl PartRegionIds => new AnsUINTColl(Regions.Keys);
+
+        public IAnsUINTColl ComponentRegionIds => new AnsUINTColl(ComponentIds);
+
+        public MeshFormat MeshFileFormat => Enum.TryParse<MeshFormat>(FileType, true, out var format) ? format : MeshFormat.Unknown;
+
+        public string MeshFileName { get; set; }
+
+        public uint SourceId { get; internal set; }
+
+        /// <summary>The region's name, for a region id of this import.</summary>
+        public void get_TopoReferenceString(uint topologyReferenceId, ref string topologyReferenceString)
+        {
+            if (Regions.TryGetValue(topologyReferenceId, out var name))
+            {
+                topologyReferenceString = name;
+            }
+        }
+    }
+
     public interface IWBMeshManager
     {
         void Clear();
@@ -56,25 +88,50 @@ namespace Melmedex.Common.Interop.WBConfigMgr
 
     public partial class WBConfiguration
     {
+        /// <summary>Replaces the source's regions with those of the catalog's file.</summary>
         public void UpdateRegionCatalogSource(uint sourceId, IRegionCatalogData regionCatalogData)
         {
-            throw new NotImplementedException();
+            var root = Roots.First(r => r.PmAssembly.Id == sourceId);
+            root.Children.Clear();
+            root.PmAssembly.FilePath = regionCatalogData.FileName;
+            Manager.ReadRegions(root, regionCatalogData);
         }
     }
 
     public partial class WBConfigurationMgr
     {
+        private WBMeshManager Meshes => (WBMeshManager)MeshManager;
+
         /// <summary>Whether the configuration holds the mesh region with this id.</summary>
-        internal bool HoldsMeshRegion(WBConfiguration configuration, uint regionId)
-        {
-            throw new NotImplementedException();
-        }
+        internal bool HoldsMeshRegion(WBConfiguration configuration, uint regionId) => configuration.AllComponents.Any(c => c.RegionId == regionId);
 
-        public CMLookup<ICMMeshImport> MeshImportData => throw new NotImplementedException();
+        public CMLookup<ICMMeshImport> MeshImportData => new CMLookup<ICMMeshImport>(id => Meshes.Imports.TryGetValue(id, out var data) ? data : null);
 
+        /// <summary>
+        /// A configuration holding the catalog as an assembly component with a part component per
+        /// <c>region NAME</c> line of its file.
+        /// </summary>
         public IWBConfiguration ImportRegionCatalog(IRegionCatalogData regionCatalogData)
         {
-            throw new NotImplementedException();
+            var configuration = NewConfiguration();
+            var assembly = new PmAssembly { Id = PartManager.NextId(), Name = regionCatalogData.FileName, FilePath = regionCatalogData.FileName, Lines = new string[0] };
+            PartManager.Assemblies.Add(assembly);
+            ReadRegions(configuration.AddRoot(assembly), regionCatalogData);
+            return configuration;
+        }
+
+        /// <summary>Gives the catalog's root a component per region and records its import data.</summary>
+        internal void ReadRegions(WBConfigurationComponent root, IRegionCatalogData regionCatalogData)
+        {
+            var import = new CMMeshImport { AssemblyMeshId = root.Id, SourceId = root.PmAssembly.Id, MeshFileName = regionCatalogData.FileName, FileType = regionCatalogData.FileType };
+            foreach (var fields in File.ReadAllLines(regionCatalogData.FileName).Select(l => l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)).Where(f => f.Length == 2 && f[0] == "region"))
+            {
+                var region = new WBConfigurationComponent(root.Owner, PartManager.NextId(), root.PmAssembly, null) { Parent = root, RegionId = PartManager.NextId(), Name = fields[1] };
+                root.Children.Add(region);
+                import.Regions[region.RegionId] = fields[1];
+                import.ComponentIds.Add(region.Id);
+            }
+            Meshes.Imports[import.SourceId] = import;
         }
     }
 }

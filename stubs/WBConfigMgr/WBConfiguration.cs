@@ -131,21 +131,17 @@ namespace Melmedex.Common.Interop.WBConfigMgr
                 {
                     continue;
                 }
-                foreach (var vertex in component.PmPart.Body.Cells.Where(c => c.Dimension == 0))
-                {
-                    var point = vertex.Min;
-                    if (transform == 1)
-                    {
-                        point = new AnsTransform(component.Parent.Matrix).Apply(new AnsTransform(component.Matrix).Apply(point));
-                    }
-                    points.Add(point);
-                }
+                points.AddRange(transform == 1 ? PlacedCorners(component) : component.PmPart.Body.Cells.Where(c => c.Dimension == 0).Select(v => v.Min));
             }
             var box = new AnsXYZColl();
             box.Add(new AnsXYZ(Enumerable.Range(0, 3).Select(a => points.Count == 0 ? 0 : points.Min(p => p[a])).ToArray()));
             box.Add(new AnsXYZ(Enumerable.Range(0, 3).Select(a => points.Count == 0 ? 0 : points.Max(p => p[a])).ToArray()));
             return box;
         }
+
+        /// <summary>A part component's box corners, moved by its own and its parent's transforms.</summary>
+        internal static IEnumerable<double[]> PlacedCorners(WBConfigurationComponent component) =>
+            component.PmPart.Body.Cells.Where(c => c.Dimension == 0).Select(v => new AnsTransform(component.Parent.Matrix).Apply(new AnsTransform(component.Matrix).Apply(v.Min)));
 
         public void SetSourceCADFileName(uint sourceId, string fileName)
         {

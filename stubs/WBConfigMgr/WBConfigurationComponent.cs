@@ -68,6 +68,7 @@ namespace Melmedex.Common.Interop.WBConfigMgr
         internal WBConfigurationComponent Parent;
         internal PmAssembly PmAssembly;
         internal PmPart PmPart;
+        internal uint RegionId;
         internal readonly List<WBConfigurationComponent> Children = new List<WBConfigurationComponent>();
         internal readonly List<WBCMParameter> ParameterValues = new List<WBCMParameter>();
 
@@ -121,7 +122,7 @@ namespace Melmedex.Common.Interop.WBConfigMgr
 
         public ICMAttributeColl FaceThicknesses => AttributesOfKind(AttributeType.FaceThickness);
 
-        public ComponentType ComponentType => PmPart == null ? ComponentType.AssemblyOccurrence : ComponentType.PartComponent;
+        public ComponentType ComponentType => PmPart == null && RegionId == 0 ? ComponentType.AssemblyOccurrence : ComponentType.PartComponent;
 
         public IWBConfigurationComponentColl ConfigurationComponents => new WBConfigurationComponentColl(Children);
 
