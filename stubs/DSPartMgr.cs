@@ -184,17 +184,59 @@ namespace Melmedex.Common.Interop.DSPartMgr
             return Import(filePath, filePath, File.ReadAllLines(filePath));
         }
 
+        /// <summary>Imports CAD text lines as a new assembly.</summary>
+        internal PmAssembly Import(string name, string filePath, string[] lines)
+        {
+            var assembly = new PmAssembly { Id = NextId(), Name = name, FilePath = filePath, Lines = lines };
+            Assemblies.Add(assembly);
+            Read(assembly);
+            return assembly;
+        }
+
         /// <summary>
-        /// Imports CAD text lines as a new assembly, reporting progress a line and stopping when
+        /// Reads the assembly's file again: a body named as before keeps its part and ids and takes
+        /// its new corners and parameters, other parts come and go as the file now says. The
+        /// assembly's own parameters follow the file; its attributes, planes and selections stay.
+        /// </summary>
+        /// <returns>The parts the file no longer holds.</returns>
+        internal List<PmPart> Reread(PmAssembly assembly)
+        {
+            var fresh = new PmAssembly { Id = assembly.Id, Name = assembly.Name, FilePath = assembly.FilePath, Lines = File.ReadAllLines(assembly.FilePath) };
+            Read(fresh);
+            var removed = assembly.Parts.Where(p => fresh.Parts.All(f => f.Body.Name != p.Body.Name)).ToList();
+            for (var i = 0; i < fresh.Parts.Count; i++)
+            {
+                var kept = assembly.Parts.LastOrDefault(p => p.Body.Name == fresh.Parts[i].Body.Name);
+                if (kept != null)
+                {
+                    kept.Body.Min = fresh.Parts[i].Body.Min;
+                    kept.Body.Max = fresh.Parts[i].Body.Max;
+                    kept.Parameters.Clear();
+                    kept.Parameters.AddRange(fresh.Parts[i].Parameters);
+                    fresh.Parts[i] = kept;
+                }
+                fresh.Parts[i].Assembly = assembly;
+            }
+            assembly.Lines = fresh.Lines;
+            assembly.Unit = fresh.Unit;
+            assembly.Parts.Clear();
+            assembly.Parts.AddRange(fresh.Parts);
+            assembly.Parameters.Clear();
+            assembly.Parameters.AddRange(fresh.Parameters);
+            return removed;
+        }
+
+        /// <summary>
+        /// Reads the assembly's CAD text lines into it, reporting progress a line and stopping when
         /// cancelled. Lines it cannot read become errors (malformed) or warnings (unknown items).
         /// </summary>
-        internal PmAssembly Import(string name, string filePath, string[] lines)
+        private void Read(PmAssembly assembly)
         {
             _errors.Clear();
             _warnings.Clear();
             _cancelled = false;
-            var assembly = new PmAssembly { Id = NextId(), Name = name, FilePath = filePath, Lines = lines };
-            Assemblies.Add(assembly);
+            var name = assembly.Name;
+            var lines = assembly.Lines;
             for (var i = 0; i < lines.Length; i++)
             {
                 if (_cancelled)
@@ -217,7 +259,6 @@ namespace Melmedex.Common.Interop.DSPartMgr
                 }
                 _onProgress.Raise(this, new PmPartMgrEventArgs { TotalProgress = (i + 1) * 100 / lines.Length, Message = string.Join(" ", fields.Take(2)) });
             }
-            return assembly;
         }
 
         private void ReadItem(PmAssembly assembly, string[] fields)

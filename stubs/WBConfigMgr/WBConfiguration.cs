@@ -177,10 +177,41 @@ namespace Melmedex.Common.Interop.WBConfigMgr
             }
         }
 
+        /// <summary>
+        /// Reads the source's CAD file again (see <see cref="PmPartMgr.Reread"/>); every root over
+        /// the source drops and gains part components as its parts did. Parameter values set in a
+        /// configuration (differing from the source's) are kept or replaced by the file's.
+        /// </summary>
         public void UpdateGeometricSource(uint sourceId, ParameterUpdateMethod parameterUpdateMethod)
         {
-            throw new NotImplementedException();
+            var source = Sources.First(s => s.Id == sourceId);
+            var roots = Manager.Configurations.SelectMany(c => c.Roots).Where(r => r.PmAssembly == source).ToList();
+            var components = roots.SelectMany(r => r.SelfAndDescendants).ToList();
+            var setValues = components.ToDictionary(c => c, c => c.ParameterValues.Where(v => !Equals(v.StoredValue, Definitions(c).FirstOrDefault(d => d.Name == v.Name)?.StoredValue)).ToList());
+            var removed = Manager.PartManager.Reread(source);
+            foreach (var root in roots)
+            {
+                root.Children.RemoveAll(c => removed.Contains(c.PmPart));
+                foreach (var part in source.Parts.Where(p => root.Children.All(c => c.PmPart != p)))
+                {
+                    root.Children.Add(new WBConfigurationComponent(root.Owner, Manager.PartManager.NextId(), source, part) { Parent = root });
+                }
+            }
+            foreach (var component in components.Where(c => !removed.Contains(c.PmPart)))
+            {
+                var kept = parameterUpdateMethod == ParameterUpdateMethod.KeepConfigurationValues ? setValues[component] : new List<WBCMParameter>();
+                component.ParameterValues.Clear();
+                foreach (var definition in Definitions(component))
+                {
+                    var value = definition.CopyFor(component);
+                    value.StoredValue = kept.FirstOrDefault(k => k.Name == definition.Name)?.StoredValue ?? value.StoredValue;
+                    component.ParameterValues.Add(value);
+                }
+                component.IsDirty = 1;
+            }
         }
+
+        private static List<WBCMParameter> Definitions(WBConfigurationComponent component) => component.PmPart?.Parameters ?? component.PmAssembly.Parameters;
 
         public IWBConfigurationComponent AddExistingAssembly(string assemblyName) =>
             AddRoot(Manager.PartManager.Assemblies.First(a => a.Name == assemblyName));
