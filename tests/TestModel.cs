@@ -5,6 +5,10 @@ using Melmedex.Common.Interop.WBConfigMgr;
 using Melmedex.Study.Core.CfgMgmt.Contracts;
 using Melmedex.Study.Core.CfgMgmt.Logic;
 using Melmedex.Study.Core.ReferenceManager.Logic;
+using Xunit;
+
+// Several tests register on the program's one static container.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
