@@ -98,7 +98,8 @@ namespace Melmedex.Common.Interop.WBConfigMgr
 
         internal BoxCell Cell(Func<BoxCell, bool> match) => PartManager.Parts.SelectMany(p => p.Body.Cells).FirstOrDefault(match);
 
-        internal PmPart PartOf(BoxCell cell) => PartManager.Parts.First(p => p.Body == cell.Body);
+        /// <summary>The part holding the cell, null once the part is gone (e.g. after ClearDatabase).</summary>
+        internal PmPart PartOf(BoxCell cell) => PartManager.Parts.FirstOrDefault(p => p.Body == cell.Body);
 
         /// <summary>
         /// Registers a reference: a box cell (by topology id; its own reference id comes back) or

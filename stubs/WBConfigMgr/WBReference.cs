@@ -33,9 +33,9 @@ namespace Melmedex.Common.Interop.WBConfigMgr
 
         public EntityType EntityType { get; private set; }
 
-        public uint AssemblyId => Cell == null ? 0 : _manager.PartOf(Cell).Assembly.Id;
+        public uint AssemblyId => Cell == null ? 0 : _manager.PartOf(Cell)?.Assembly.Id ?? 0;
 
-        public uint PartId => Cell == null ? 0 : _manager.PartOf(Cell).Id;
+        public uint PartId => Cell == null ? 0 : _manager.PartOf(Cell)?.Id ?? 0;
 
         public WrappedTopologyType TopologyType => (WrappedTopologyType)Dimension;
 
