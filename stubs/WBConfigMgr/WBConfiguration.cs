@@ -131,17 +131,19 @@ namespace Melmedex.Common.Interop.WBConfigMgr
                 {
                     continue;
                 }
-                points.AddRange(transform == 1 ? PlacedCorners(component) : component.PmPart.Body.Cells.Where(c => c.Dimension == 0).Select(v => v.Min));
+                points.AddRange(transform == 1 ? PlacedCorners(component) : Corners(component));
             }
             var box = new AnsXYZColl();
-            box.Add(new AnsXYZ(Enumerable.Range(0, 3).Select(a => points.Count == 0 ? 0 : points.Min(p => p[a])).ToArray()));
-            box.Add(new AnsXYZ(Enumerable.Range(0, 3).Select(a => points.Count == 0 ? 0 : points.Max(p => p[a])).ToArray()));
+            box.Add(new AnsXYZ(points.Count == 0 ? new double[3] : Corner(points, Enumerable.Min)));
+            box.Add(new AnsXYZ(points.Count == 0 ? new double[3] : Corner(points, Enumerable.Max)));
             return box;
         }
 
         /// <summary>A part component's box corners, moved by its own and its parent's transforms.</summary>
         internal static IEnumerable<double[]> PlacedCorners(WBConfigurationComponent component) =>
-            component.PmPart.Body.Cells.Where(c => c.Dimension == 0).Select(v => new AnsTransform(component.Parent.Matrix).Apply(new AnsTransform(component.Matrix).Apply(v.Min)));
+            Corners(component).Select(p => new AnsTransform(component.Parent.Matrix).Apply(new AnsTransform(component.Matrix).Apply(p)));
+
+        private static IEnumerable<double[]> Corners(WBConfigurationComponent component) => component.PmPart.Body.BodyCell.Vertices.Select(v => v.Min);
 
         public void SetSourceCADFileName(uint sourceId, string fileName)
         {
