@@ -227,12 +227,12 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
         public void UpdateASimReferenceData(ReferenceFamilyLabel familyLabel, ulong referenceId, EntityType entityType, IConfiguration configuration, IWrapReferenceManager referenceManager)
         {
             // A known reference is renumbered only when its family changed: the old pair is
-            // dropped from both maps and a fresh id is taken from the new family, while the old
-            // family's count is not decreased.
+            // dropped from both maps and a fresh id is taken from the new family.
             if (_mirrorAsimReferences.TryGetValue(referenceId, out var referenceLabel))
             {
                 if (referenceLabel.FamilyLabel != familyLabel)
                 {
+                    _familyCounts[referenceLabel.FamilyLabel]--;
                     _asimReferences.Remove(referenceLabel);
                     _mirrorAsimReferences.Remove(referenceId);
                     GenerateASimReferenceData(familyLabel, referenceId, configuration, entityType);

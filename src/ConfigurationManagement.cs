@@ -403,10 +403,10 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
                     return;
 
                 var outerCompColl = wbConfiguration.ConfigurationComponents;
-                // Both component levels use 1-based indexing, and only the inner components have
-                // IsDirty reset. The outer components' own flags are left as they are.
+                // Both component levels use 1-based indexing.
                 for (uint i = 1; i <= outerCompColl.Count; i++)
                 {
+                    outerCompColl[i].IsDirty = 0;
                     var innerCompColl = outerCompColl[i].ConfigurationComponents;
                     for (int j = 1; j <= innerCompColl.Count; j++)
                         innerCompColl[(uint)j].IsDirty = 0;

@@ -29,6 +29,26 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
             return referenceId;
         }
 
+        /// <summary>The count of a family's references, as SaveToFile writes it.</summary>
+        private static ulong SavedCount(ConfigMgrAsimRefDataMgr data, ReferenceFamilyLabel family)
+        {
+            var stream = new MemoryStream();
+            data.SaveToFile(new BinaryWriter(stream));
+            stream.Position = 0;
+            var reader = new BinaryReader(stream);
+            var count = reader.ReadInt32();
+            for (var i = 0; i < count; i++)
+            {
+                var label = (ReferenceFamilyLabel)reader.ReadInt32();
+                var familyCount = reader.ReadUInt64();
+                if (label == family)
+                {
+                    return familyCount;
+                }
+            }
+            throw new InvalidDataException(family.ToString());
+        }
+
         private static string Journal(ConfigMgrAsimRefDataMgr data, ulong refId) => data.CreateJournalString("none", refId, EntityType.GeometryReference, null);
 
         [Fact]
@@ -62,6 +82,8 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
             referenceManager.IsExternalManager = true;
             data.UpdateASimReferenceData(Geometry, 102, EntityType.GeometryReference, null, referenceManager);
             Assert.Equal("Geometry2", Journal(data, 102));
+            Assert.Equal(1ul, SavedCount(data, Geometry));
+            Assert.Equal(2ul, SavedCount(data, Mesh));
         }
 
         [Fact]

@@ -100,8 +100,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
             var bodyOfA = (uint)Assert.Single(boxA.Alignments).Reference.Id;
 
             manager.ClearAllDirtyFlags(configuration);
-            Assert.False(boxA.IsDirty || boxB.IsDirty);
-            Assert.True(root.IsDirty);
+            Assert.False(boxA.IsDirty || boxB.IsDirty || root.IsDirty);
 
             root.SetBodySuppressed(bodyOfA, true);
             Assert.True(root.GetBodySuppressed(bodyOfA));
