@@ -23,11 +23,13 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
             Assert.Equal(2, controls.ControlCount);
 
             var suppressControl = controls.GetControlByIdForSuppressControl(suppress.Id);
-            suppressControl.Components = new List<ISuppressComponent> { new SuppressComponent { ConfigurationComponent = TestModel.Part(root, "BoxB") } };
-            Assert.IsType<SuppressComponent>(Assert.Single(controls.GetControlByIdForSuppressControl(suppress.Id).Components));
+            suppressControl.Components = new List<ISuppressComponent> { new SuppressComponent { ConfigurationComponent = TestModel.Part(root, "BoxB") }, new SuppressComponent() };
+            Assert.IsType<SuppressComponent>(controls.GetControlByIdForSuppressControl(suppress.Id).Components.First());
+            var unset = new MoveRotateComponent(manager.ReferenceManager);
+            Assert.Equal(1, unset.Transform.Values[0]);
             controls.GetControlByIdForMoveRotateControl(move.Id).Components = new List<IMoveRotateComponent>
             {
-                new MoveRotateComponent(manager.ReferenceManager) { ConfigurationComponent = TestModel.Part(root, "BoxA"), Transform = MoveTen }
+                new MoveRotateComponent(manager.ReferenceManager) { ConfigurationComponent = TestModel.Part(root, "BoxA"), Transform = MoveTen }, unset
             };
             controls.ActivateControlById(suppress.Id);
             controls.ActivateControlById(move.Id);
@@ -39,9 +41,13 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
             Assert.Equal(new double[] { 10, 0, 0 }, box.GetMinCoord().VectorToArray());
             Assert.Equal(new double[] { 11, 2, 3 }, box.GetMaxCoord().VectorToArray());
 
+            controls.GetControlById(suppress.Id).IsSuppressed = true;
             controls.RemoveControlById(move.Id);
             Assert.Equal(1, controls.ControlCount);
             Assert.Null(controls.GetControlByIdForMoveRotateControl(move.Id));
+            controls.Update();
+            Assert.False(TestModel.Part(root, "BoxB").IsSuppressed);
+            Assert.Equal(0, TestModel.Part(root, "BoxA").Transform.Values[3]);
         }
 
         [Fact]

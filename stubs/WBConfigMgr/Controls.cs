@@ -45,7 +45,7 @@ namespace Melmedex.Common.Interop.WBConfigMgr
     public class WBMoveRotateComponent : IWBMoveRotateComponent
     {
         public IWBConfigurationComponent ConfigurationComponent { get; set; }
-        public IAnsTransform Transform { get; set; }
+        public IAnsTransform Transform { get; set; } = AnsTransform.Identity;
     }
 
     public class WBMoveRotateComponentColl : AnsColl<IWBMoveRotateComponent>
@@ -74,7 +74,34 @@ namespace Melmedex.Common.Interop.WBConfigMgr
 
         public int IsSuppressed { get; set; }
 
-        internal abstract void Apply();
+        /// <summary>Applies the control, first recording in <paramref name="before"/> the state of each component it touches.</summary>
+        internal abstract void Apply(StatesBeforeControls before);
+    }
+
+    /// <summary>The suppression and transform of each component that a control touched, from before any control.</summary>
+    public class StatesBeforeControls : Dictionary<WBConfigurationComponent, (int IsSuppressed, double[] Matrix)>
+    {
+        /// <summary>The component to change, its state recorded first; null when none was set.</summary>
+        internal WBConfigurationComponent Touch(IWBConfigurationComponent component)
+        {
+            var touched = component as WBConfigurationComponent;
+            if (touched != null && !ContainsKey(touched))
+            {
+                Add(touched, (touched.IsSuppressed, touched.Matrix));
+            }
+            return touched;
+        }
+
+        /// <summary>Gives every touched component its recorded state back and forgets it.</summary>
+        internal void Restore()
+        {
+            foreach (var state in this)
+            {
+                state.Key.IsSuppressed = state.Value.IsSuppressed;
+                state.Key.Matrix = state.Value.Matrix;
+            }
+            Clear();
+        }
     }
 
     /// <summary>Suppresses its components.</summary>
@@ -82,11 +109,15 @@ namespace Melmedex.Common.Interop.WBConfigMgr
     {
         public IWBSuppressComponentColl Components { get; set; } = new WBSuppressComponentColl();
 
-        internal override void Apply()
+        internal override void Apply(StatesBeforeControls before)
         {
             for (uint i = 1; i <= Components.Count; i++)
             {
-                Components[i].ConfigurationComponent.IsSuppressed = 1;
+                var component = before.Touch(Components[i].ConfigurationComponent);
+                if (component != null)
+                {
+                    component.IsSuppressed = 1;
+                }
             }
         }
     }
@@ -96,11 +127,15 @@ namespace Melmedex.Common.Interop.WBConfigMgr
     {
         public WBMoveRotateComponentColl Components { get; set; } = new WBMoveRotateComponentColl();
 
-        internal override void Apply()
+        internal override void Apply(StatesBeforeControls before)
         {
-            foreach (var component in Components.Items)
+            foreach (var moveRotate in Components.Items)
             {
-                ((WBConfigurationComponent)component.ConfigurationComponent).Matrix = (double[])component.Transform.Matrix.Clone();
+                var component = before.Touch(moveRotate.ConfigurationComponent);
+                if (component != null)
+                {
+                    component.Matrix = (double[])moveRotate.Transform.Matrix.Clone();
+                }
             }
         }
     }
@@ -111,6 +146,7 @@ namespace Melmedex.Common.Interop.WBConfigMgr
         private readonly WBConfiguration _configuration;
         private readonly List<WBConfigureControl> _controls = new List<WBConfigureControl>();
         private readonly HashSet<int> _active = new HashSet<int>();
+        private readonly StatesBeforeControls _before = new StatesBeforeControls();
 
         internal WBConfigureControlMgr(WBConfiguration configuration)
         {
@@ -119,12 +155,13 @@ namespace Melmedex.Common.Interop.WBConfigMgr
 
         public int ControlCount => _controls.Count;
 
-        /// <summary>Applies the active controls that are not suppressed.</summary>
+        /// <summary>Restores what controls touched, then applies the active controls that are not suppressed.</summary>
         public void Update()
         {
+            _before.Restore();
             foreach (var control in _controls.Where(c => _active.Contains(c.ID) && c.IsSuppressed == 0))
             {
-                control.Apply();
+                control.Apply(_before);
             }
         }
 
