@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Melmedex.Study.Core.CfgMgmt.Contracts;
 using Melmedex.Study.Core.CfgMgmt.Contracts.Enums;
+using Melmedex.Study.Core.PartManagement.Contracts.Enums;
 using Melmedex.Study.Core.ReferenceManager.Contracts;
 using Melmedex.Study.Core.ReferenceManager.Contracts.Enums;
 using Xunit;
@@ -33,12 +34,19 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
         public void ImportedCatalogGivesAComponentAndImportDataPerRegion()
         {
             using var manager = TestModel.NewManager();
+            var missing = new RegionCatalogInfoWrapper { FileName = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()), FileType = "cdb" };
+            Assert.Throws<FileNotFoundException>(() => manager.ImportRegionCatalog(missing));
+            var pmdb = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            manager.CreateEmptyConfiguration().PartManager.SaveToFile(pmdb, false);
+            Assert.Empty(manager.ConfigurationsFromPmdb(pmdb));
             var catalog = Catalog("Inlet", "Outlet");
+            catalog.UnitString = "Millimeter";
 
             var configuration = manager.ImportRegionCatalog(catalog);
 
             var root = Assert.Single(configuration.ConfigurationComponents);
             Assert.Equal(new[] { "Inlet", "Outlet" }, root.ConfigurationComponents.Select(c => c.Name));
+            Assert.Equal(UnitType.Millimeter, configuration.LengthUnit);
             Assert.All(root.ConfigurationComponents, c => Assert.Equal(ComponentType.PartComponent, c.ComponentType));
             var sourceId = Assert.Single(configuration.SourceIds);
             var data = manager.GetMeshImportData(sourceId);
@@ -56,6 +64,10 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 
             Assert.Equal("Wall", Assert.Single(Assert.Single(configuration.ConfigurationComponents).ConfigurationComponents).Name);
             Assert.Equal(new[] { "Wall" }, manager.GetMeshImportData(sourceId).PartRegionIds.Select(manager.GetMeshImportData(sourceId).GetTopoReferenceString));
+            var names = configuration.SourceNames.ToList();
+            Assert.Throws<FileNotFoundException>(() => configuration.UpdateRegionCatalogSource(sourceId, missing));
+            Assert.Equal(names, configuration.SourceNames);
+            Assert.Equal("Wall", Assert.Single(Assert.Single(configuration.ConfigurationComponents).ConfigurationComponents).Name);
         }
 
         [Fact]

@@ -7,6 +7,7 @@ using System.Linq;
 using Melmedex.Common.Interop.DSPartMgr;
 using Melmedex.Common.Interop.AnsCoreObjects;
 using Melmedex.Study.Core.CfgMgmt.Contracts.Enums;
+using Melmedex.Study.Core.PartManagement.Contracts.Enums;
 
 namespace Melmedex.Common.Interop.WBConfigMgr
 {
@@ -91,10 +92,11 @@ namespace Melmedex.Common.Interop.WBConfigMgr
         /// <summary>Replaces the source's regions with those of the catalog's file.</summary>
         public void UpdateRegionCatalogSource(uint sourceId, IRegionCatalogData regionCatalogData)
         {
+            var regionNames = WBConfigurationMgr.RegionNames(regionCatalogData);
             var root = Roots.First(r => r.PmAssembly.Id == sourceId);
             root.Children.Clear();
             root.PmAssembly.FilePath = regionCatalogData.FileName;
-            Manager.ReadRegions(root, regionCatalogData);
+            Manager.ReadRegions(root, regionCatalogData, regionNames);
         }
     }
 
@@ -113,22 +115,42 @@ namespace Melmedex.Common.Interop.WBConfigMgr
         /// </summary>
         public IWBConfiguration ImportRegionCatalog(IRegionCatalogData regionCatalogData)
         {
+            var regionNames = RegionNames(regionCatalogData);
             var configuration = NewConfiguration();
             var assembly = new PmAssembly { Id = PartManager.NextId(), Name = regionCatalogData.FileName, FilePath = regionCatalogData.FileName, Lines = new string[0] };
             PartManager.Assemblies.Add(assembly);
-            ReadRegions(configuration.AddRoot(assembly), regionCatalogData);
+            ReadRegions(configuration.AddRoot(assembly), regionCatalogData, regionNames);
             return configuration;
         }
 
-        /// <summary>Gives the catalog's root a component per region and records its import data.</summary>
-        internal void ReadRegions(WBConfigurationComponent root, IRegionCatalogData regionCatalogData)
+        /// <summary>The names on the <c>region NAME</c> lines of the catalog's file, which must exist.</summary>
+        internal static List<string> RegionNames(IRegionCatalogData regionCatalogData)
         {
-            var import = new CMMeshImport { AssemblyMeshId = root.Id, SourceId = root.PmAssembly.Id, MeshFileName = regionCatalogData.FileName, FileType = regionCatalogData.FileType };
-            foreach (var fields in File.ReadAllLines(regionCatalogData.FileName).Select(l => l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)).Where(f => f.Length == 2 && f[0] == "region"))
+            var names = new List<string>();
+            foreach (var line in File.ReadAllLines(regionCatalogData.FileName))
             {
-                var region = new WBConfigurationComponent(root.Owner, PartManager.NextId(), root.PmAssembly, null) { Parent = root, RegionId = PartManager.NextId(), Name = fields[1] };
+                var fields = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                if (fields.Length == 2 && fields[0] == "region")
+                {
+                    names.Add(fields[1]);
+                }
+            }
+            return names;
+        }
+
+        /// <summary>Gives the catalog's root its unit and a component per region, and records its import data.</summary>
+        internal void ReadRegions(WBConfigurationComponent root, IRegionCatalogData regionCatalogData, List<string> regionNames)
+        {
+            if (Enum.TryParse<UnitType>(regionCatalogData.UnitString, true, out var unit))
+            {
+                root.PmAssembly.Unit = unit;
+            }
+            var import = new CMMeshImport { AssemblyMeshId = root.Id, SourceId = root.PmAssembly.Id, MeshFileName = regionCatalogData.FileName, FileType = regionCatalogData.FileType };
+            foreach (var name in regionNames)
+            {
+                var region = new WBConfigurationComponent(root.Owner, PartManager.NextId(), root.PmAssembly, null) { Parent = root, RegionId = PartManager.NextId(), Name = name };
                 root.Children.Add(region);
-                import.Regions[region.RegionId] = fields[1];
+                import.Regions[region.RegionId] = name;
                 import.ComponentIds.Add(region.Id);
             }
             Meshes.Imports[import.SourceId] = import;
