@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Melmedex.Libraries.MathObjects;
 using Melmedex.Study.Core.BoundaryRepresentation.Contracts.Enums;
@@ -64,6 +65,11 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
             Assert.Equal(16, points.Count);
             Assert.Contains(points, p => p.ToArray().SequenceEqual(new double[] { 6, 1, 1 }));
             Assert.Equal(new double[] { 0, 0, 0, 6, 2, 3 }, Corners(query.GetBoundingBox(model)));
+            Assert.Equal(new[] { 1.2143, 0.9286, 1.3571 }, query.GetCentroid(model).ToArray().Select(v => Math.Round(v, 4)));
+            Assert.Equal(Entities(manager, configuration, Body).Select(b => b.Id), query.GetUseReferences(model).Select(r => r.Id));
+            Assert.Equal(new[] { 6.468, 25.349, 27.683 }, query.GetPrincipalMomentsOfInertia(model).Select(m => Math.Round(m, 3)));
+            var firstAxis = query.GetPrincipalAxesOfInertia(model).First().VectorToArray();
+            Assert.Equal(1, Math.Abs(firstAxis[0] * 0.96655 - firstAxis[1] * 0.10349 - firstAxis[2] * 0.23466), 4);
         }
     }
 }

@@ -3,6 +3,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using MathNet.Numerics.LinearAlgebra;
+using MathNet.Numerics.LinearAlgebra.Factorization;
 using Melmedex.Common.Interop.MelmedexBRep;
 using Melmedex.Study.Core.BoundaryRepresentation.Contracts.Enums;
 using Melmedex.Study.Core.ReferenceManager.Contracts;
@@ -48,6 +50,40 @@ namespace Melmedex.Common.Interop.WBConfigMgr
             ? _manager.Configurations.First(c => c.Id == TargetId).AllComponents.Where(c => c.PmPart != null).SelectMany(c => c.PmPart.Body.Cells)
             : new[] { Cell };
 
+        /// <summary>The cells whose mass counts: its own, or a whole configuration's bodies.</summary>
+        private List<BoxCell> Solids => EntityType == EntityType.Model ? ModelCells.Where(c => c.Dimension == 3).ToList() : new List<BoxCell> { Cell };
+
+        private static double[] Extents(BoxCell cell) => Enumerable.Range(0, 3).Select(a => cell.Max[a] - cell.Min[a]).ToArray();
+
+        /// <summary>The cell's mass as a solid of density 1: the product of its free extents.</summary>
+        private static double Mass(BoxCell cell) => cell.Dimension == 0 ? 0 : cell.FreeAxes.Aggregate(1.0, (m, a) => m * Extents(cell)[a]);
+
+        /// <summary>A cell's moment about its own centroid along an axis: mass/12 times the other extents squared.</summary>
+        private static double OwnMoment(BoxCell cell, int axis) =>
+            Mass(cell) / 12 * Enumerable.Range(0, 3).Where(b => b != axis).Sum(b => Extents(cell)[b] * Extents(cell)[b]);
+
+        /// <summary>The eigen decomposition of the model's inertia tensor about its centroid.</summary>
+        private Evd<double> ModelInertia(uint configurationId)
+        {
+            var centroid = new double[3];
+            GetCentroid(configurationId, centroid);
+            var tensor = Matrix<double>.Build.Dense(3, 3);
+            foreach (var cell in Solids)
+            {
+                var offset = Enumerable.Range(0, 3).Select(a => cell.Centroid[a] - centroid[a]).ToArray();
+                var offsetSquared = offset.Sum(d => d * d);
+                for (var a = 0; a < 3; a++)
+                {
+                    tensor[a, a] += OwnMoment(cell, a) + Mass(cell) * offsetSquared;
+                    for (var b = 0; b < 3; b++)
+                    {
+                        tensor[a, b] -= Mass(cell) * offset[a] * offset[b];
+                    }
+                }
+            }
+            return tensor.Evd(Symmetricity.Symmetric);
+        }
+
         private IList<IGeometryReference> References(IEnumerable<BoxCell> cells) => cells.Select(c => _manager.GetReference(c.RefId)).ToList();
 
         public bool Contains(uint configurationId, IGeometryReference other) => Cell.Contains(((WBReference)other).Cell);
@@ -64,26 +100,39 @@ namespace Melmedex.Common.Interop.WBConfigMgr
             }
         }
 
+        /// <summary>The mass-weighted centroid of the solids; a vertex's own point.</summary>
         public void GetCentroid(uint configurationId, double[] coords)
         {
-            Cell.Centroid.CopyTo(coords, 0);
+            var solids = Solids;
+            var total = solids.Sum(Mass);
+            for (var a = 0; a < 3; a++)
+            {
+                coords[a] = total == 0 ? solids[0].Centroid[a] : solids.Sum(c => Mass(c) * c.Centroid[a]) / total;
+            }
         }
 
-        /// <summary>A box's principal axes are its own: x, y and z.</summary>
+        /// <summary>A box's principal axes are its own: x, y and z; a model's are those of its inertia tensor.</summary>
         public void GetPrincipalAxesOfInertia(uint configurationId, double[] axes)
         {
             Array.Clear(axes, 0, 9);
             axes[0] = axes[4] = axes[8] = 1;
+            if (EntityType == EntityType.Model)
+            {
+                var vectors = ModelInertia(configurationId).EigenVectors;
+                for (var i = 0; i < 9; i++)
+                {
+                    axes[i] = vectors[i % 3, i / 3];
+                }
+            }
         }
 
-        /// <summary>Moments of the cell as a solid of density 1: mass/12 times the other extents squared.</summary>
+        /// <summary>Moments as a solid of density 1: a cell's along x, y and z, a model's along its principal axes.</summary>
         public void GetPrincipalMomentsOfInertia(uint configurationId, double[] moments)
         {
-            var extents = Enumerable.Range(0, 3).Select(a => Cell.Max[a] - Cell.Min[a]).ToArray();
-            var mass = Cell.Dimension == 0 ? 0 : Cell.FreeAxes.Aggregate(1.0, (m, a) => m * extents[a]);
+            var inertia = EntityType == EntityType.Model ? ModelInertia(configurationId) : null;
             for (var a = 0; a < 3; a++)
             {
-                moments[a] = mass / 12 * Enumerable.Range(0, 3).Where(b => b != a).Sum(b => extents[b] * extents[b]);
+                moments[a] = inertia == null ? OwnMoment(Cell, a) : inertia.EigenValues[a].Real;
             }
         }
 
@@ -105,9 +154,10 @@ namespace Melmedex.Common.Interop.WBConfigMgr
         public IList<IGeometryReference> GetBoundReferences(uint configurationId) =>
             References(Cell.Body.Cells.Where(c => c.Dimension == Cell.Dimension + 1 && c.Contains(Cell)));
 
-        /// <summary>The cells one dimension down that bound this one.</summary>
-        public IList<IGeometryReference> GetUseReferences(uint configurationId) =>
-            References(Cell.Body.Cells.Where(c => c.Dimension == Cell.Dimension - 1 && Cell.Contains(c)));
+        /// <summary>The cells one dimension down that bound this one; a model's bodies.</summary>
+        public IList<IGeometryReference> GetUseReferences(uint configurationId) => EntityType == EntityType.Model
+            ? References(Solids)
+            : References(Cell.Body.Cells.Where(c => c.Dimension == Cell.Dimension - 1 && Cell.Contains(c)));
 
         /// <summary>A face's (u, v) run along its two free axes.</summary>
         public void GetSurfaceParamRange(double[] minParam, double[] maxParam)
