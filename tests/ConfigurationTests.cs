@@ -66,6 +66,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
             var configuration = TestModel.TwoBoxConfiguration(manager, out var root);
             var existing = configuration.AddExistingAssembly(root.Name);
             Assert.Equal(2, existing.ConfigurationComponents.Count);
+            Assert.Null(configuration.AddExistingAssembly("none"));
             configuration.RemoveComponent(existing);
             Assert.Single(configuration.ConfigurationComponents);
 

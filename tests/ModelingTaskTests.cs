@@ -45,6 +45,8 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
             var taskComponents = new[] { taskRoot }.Concat(taskRoot.ConfigurationComponents);
             Assert.Equal(taskComponents.Select(c => c.InternalId), pairs.Select(p => p.Item1));
             Assert.Equal(taskComponents.Select(c => c.Name), pairs.Select(p => configuration.GetConfigurationComponentById(p.Item2).Name));
+            var own = manager.SynchronizeWithModelingTask(new Connection { PartManager = new PartManager(manager.ConfigMgr.PartMgr) }, out _);
+            Assert.Equal(new[] { "BoxA", "BoxB" }, Assert.Single(own.ConfigurationComponents).ConfigurationComponents.Select(c => c.Name));
 
             Assert.Null(manager.SynchronizeWithModelingTask(new Connection { PartManager = DispatchProxy.Create<IPartManager, NullProxy>() }, out var none));
             Assert.Empty(none);

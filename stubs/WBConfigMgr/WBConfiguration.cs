@@ -211,7 +211,11 @@ namespace Melmedex.Common.Interop.WBConfigMgr
 
         private static List<WBCMParameter> Definitions(WBConfigurationComponent component) => component.PmPart?.Parameters ?? component.PmAssembly.Parameters;
 
-        public IWBConfigurationComponent AddExistingAssembly(string assemblyName) =>
-            AddRoot(Manager.PartManager.Assemblies.First(a => a.Name == assemblyName));
+        /// <summary>A new root over the part manager's assembly of that name; null when none has it.</summary>
+        public IWBConfigurationComponent AddExistingAssembly(string assemblyName)
+        {
+            var assembly = Manager.PartManager.Assemblies.FirstOrDefault(a => a.Name == assemblyName);
+            return assembly == null ? null : AddRoot(assembly);
+        }
     }
 }

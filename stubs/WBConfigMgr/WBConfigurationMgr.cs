@@ -172,7 +172,7 @@ namespace Melmedex.Common.Interop.WBConfigMgr
         {
             var pairs = new AnsUINTUINTPairColl();
             var configuration = NewConfiguration();
-            foreach (var source in ((PmPartMgr)partMgr).Assemblies)
+            foreach (var source in ((PmPartMgr)partMgr).Assemblies.ToList())
             {
                 var root = configuration.AddRoot(PartManager.Import(source.Name, source.FilePath, source.Lines));
                 pairs.Add(new KeyValuePair<uint, uint>(source.Id, root.Id));
