@@ -227,7 +227,7 @@ namespace Melmedex.Common.Interop.DSPartMgr
         }
 
         /// <summary>
-        /// Reads the assembly's CAD text lines into it, reporting progress a line and stopping when
+        /// Reads the assembly's CAD text lines into it, reporting progress every line and stopping when
         /// cancelled. Lines it cannot read become errors (malformed) or warnings (unknown items).
         /// </summary>
         private void Read(PmAssembly assembly)
@@ -245,17 +245,16 @@ namespace Melmedex.Common.Interop.DSPartMgr
                     break;
                 }
                 var fields = lines[i].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                if (fields.Length == 0 || fields[0].StartsWith("#"))
+                if (fields.Length > 0 && !fields[0].StartsWith("#"))
                 {
-                    continue;
-                }
-                try
-                {
-                    ReadItem(assembly, fields);
-                }
-                catch (FormatException e)
-                {
-                    _errors.Add($"{name}, line {i + 1}: {e.Message}");
+                    try
+                    {
+                        ReadItem(assembly, fields);
+                    }
+                    catch (FormatException e)
+                    {
+                        _errors.Add($"{name}, line {i + 1}: {e.Message}");
+                    }
                 }
                 _onProgress.Raise(this, new PmPartMgrEventArgs { TotalProgress = (i + 1) * 100 / lines.Length, Message = string.Join(" ", fields.Take(2)) });
             }

@@ -48,7 +48,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
                 TestModel.TwoBoxConfiguration(manager, out _);
             }
 
-            Assert.Equal(new[] { "unit Millimeter", "body BoxA", "body BoxB" }, command.Reports.GetRange(0, 3).ConvertAll(r => r.Message));
+            Assert.Equal(new[] { "unit Millimeter", "body BoxA", "body BoxB" }, command.Reports.GetRange(1, 3).ConvertAll(r => r.Message));
             var reports = command.Reports.Count;
             Assert.Equal(100, command.Reports[reports - 1].Progress);
             for (var i = 1; i < command.Reports.Count; i++)
