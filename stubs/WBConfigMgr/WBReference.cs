@@ -114,8 +114,6 @@ namespace Melmedex.Common.Interop.WBConfigMgr
         /// <summary>A box's principal axes are its own: x, y and z; a model's are those of its inertia tensor.</summary>
         public void GetPrincipalAxesOfInertia(uint configurationId, double[] axes)
         {
-            Array.Clear(axes, 0, 9);
-            axes[0] = axes[4] = axes[8] = 1;
             if (EntityType == EntityType.Model)
             {
                 var vectors = ModelInertia(configurationId).EigenVectors;
@@ -123,6 +121,11 @@ namespace Melmedex.Common.Interop.WBConfigMgr
                 {
                     axes[i] = vectors[i % 3, i / 3];
                 }
+            }
+            else
+            {
+                Array.Clear(axes, 0, 9);
+                axes[0] = axes[4] = axes[8] = 1;
             }
         }
 
