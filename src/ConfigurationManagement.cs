@@ -128,8 +128,8 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
                 }
                 // Results are cached per configuration id and reference id, so a repeated check
                 // skips the native call until ModelChangedOrRemoved, ReferencesChangedOrRemoved or
-                // Clear evicts the entry.
-                if (_verifyReferenceCache.TryGetCachedVerification(configuration, iReference.Id, out bool valid))
+                // Clear evicts the entry. An analytical reference takes the caller's current flag.
+                if (_verifyReferenceCache.TryGetCachedVerification(configuration, iReference.Id, out bool valid) && iReference.EntityType != EntityType.AnalyticalReference)
                 {
                     return valid;
                 }
@@ -149,8 +149,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
                     case EntityType.AnalyticalReference:   // analytical reference
                         {
                             // Analytical references are not checked natively; the caller's flag
-                            // decides, and that answer is then cached for this configuration and
-                            // id.
+                            // decides on every call.
                             valid = verifyAnalyticalReference;
                         }
                         break;

@@ -453,17 +453,22 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
             foreach (var component in allComponents)
             {
                 // Every assembly is marked so the save writes all of them, then unmarked
-                // afterwards. If SaveToFile throws, the marks stay set and PushOriginalState is
-                // not called.
+                // afterwards, also when SaveToFile throws.
                 component.Assembly.IsMarked = true;
             }
 
-            PartManager.SaveToFile(pmdbFilePath, true);
-            foreach (var component in allComponents)
+            try
             {
-                component.Assembly.IsMarked = false;
+                PartManager.SaveToFile(pmdbFilePath, true);
             }
-            WbConfiguration.PushOriginalState();
+            finally
+            {
+                foreach (var component in allComponents)
+                {
+                    component.Assembly.IsMarked = false;
+                }
+                WbConfiguration.PushOriginalState();
+            }
         }
 
         public IEnumerable<string> GetErrors()

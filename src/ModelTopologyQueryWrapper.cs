@@ -175,9 +175,8 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
             // Only the first display list is used. The second out value is discarded.
             reference.GetDoubleDisplayData(_configuration.Id, false, out var doubleList, out _);
 
-            // Model entities deliver float display data, and all other entity types deliver double
-            // data, so the converter must match the entity type.
-            var returnValues = (wrapTopologicalReference.EntityType == EntityType.Model) ? ListCppCreationFactory.ConvertFloatListCppsTo3DPoints(doubleList): ListCppCreationFactory.ConvertDoubleListCppsTo3DPoints(doubleList);
+            // The double display data is read as doubles for every entity type, models included.
+            var returnValues = ListCppCreationFactory.ConvertDoubleListCppsTo3DPoints(doubleList);
             return returnValues.ToList();
         }
 

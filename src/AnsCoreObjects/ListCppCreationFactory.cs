@@ -11,14 +11,6 @@ namespace Melmedex.Study.Core.AnsCoreObjects.Logic
     public static class ListCppCreationFactory
     {
         /// <summary>
-        /// Points from a float list, three values a point.
-        /// </summary>
-        public static IEnumerable<Point3D> ConvertFloatListCppsTo3DPoints(Array values)
-        {
-            return ToPoints(((float[])values).Select(v => (double)v).ToArray());
-        }
-
-        /// <summary>
         /// Points from a double list, three values a point.
         /// </summary>
         public static IEnumerable<Point3D> ConvertDoubleListCppsTo3DPoints(Array values)

@@ -139,11 +139,10 @@ namespace Melmedex.Common.Interop.WBConfigMgr
             }
         }
 
-        /// <summary>The points of the covered vertices; floats for a whole model.</summary>
+        /// <summary>The points of the covered vertices.</summary>
         public void GetDoubleDisplayData(uint configurationId, bool withNormals, out Array points, out Array normals)
         {
-            var coords = ModelCells.SelectMany(c => c.Vertices).Distinct().SelectMany(v => v.Min).ToArray();
-            points = EntityType == EntityType.Model ? coords.Select(c => (float)c).ToArray() : (Array)coords;
+            points = ModelCells.SelectMany(c => c.Vertices).Distinct().SelectMany(v => v.Min).ToArray();
             normals = new double[0];
         }
 
