@@ -15,20 +15,16 @@ namespace Melmedex.Study.Core.AnsCoreObjects.Logic
         /// </summary>
         public static IEnumerable<Point3D> ConvertDoubleListCppsTo3DPoints(Array values)
         {
-            return ToPoints((double[])values);
+            var doubles = (double[])values;
+            for (var i = 0; i + 2 < doubles.Length; i += 3)
+            {
+                yield return new Point3D(doubles[i], doubles[i + 1], doubles[i + 2]);
+            }
         }
 
         public static ICollection<T> CreateCollectionInstance<T>(IEnumerable<T> values)
         {
             return values.ToList();
-        }
-
-        private static IEnumerable<Point3D> ToPoints(double[] values)
-        {
-            for (var i = 0; i + 2 < values.Length; i += 3)
-            {
-                yield return new Point3D(values[i], values[i + 1], values[i + 2]);
-            }
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Melmedex.Study.Core.ReferenceManager.Contracts
         void GetPrincipalMomentsOfInertia(uint configurationId, double[] moments);
 
         /// <summary>
-        /// Display points, three values a point: float for a whole model, else double.
+        /// Display points as doubles, three values a point.
         /// </summary>
         void GetDoubleDisplayData(uint configurationId, bool withNormals, out Array points, out Array normals);
         void GetEntitiesOfType(uint configurationId, WrappedTopologyType topologyType, out IList<IGeometryReference> references);
