@@ -53,10 +53,10 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
                 // pass also builds a new Configuration wrapper through the property.
                 ICMAttributeColl cmAttributeColl = WbConfigurationComponent.Alignments;
                 var geometryAttributeList = new List<IGeometryAttribute>();
-                for (var index = 1; index <= cmAttributeColl.Count; index++)
+                for (uint index = 1; index <= cmAttributeColl.Count; index++)
                 {
                     var geometryAttribute = new GeometryAttributeWrapper(Configuration, this,
-                                                                         cmAttributeColl[(uint)index]);
+                                                                         cmAttributeColl[index]);
                     geometryAttributeList.Add(geometryAttribute);
                 }
                 return geometryAttributeList;
@@ -78,9 +78,9 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
                 var configurationComponents = new List<IConfigurationComponent>();
                 // Reads the COM collection through WbConfigurationComponent on every pass and
                 // entry, and a null element is added as a null entry.
-                for (var index = 1; index <= WbConfigurationComponent.ConfigurationComponents.Count; index++)
+                for (uint index = 1; index <= WbConfigurationComponent.ConfigurationComponents.Count; index++)
                 {
-                    configurationComponents.Add(ConfigMgrWrapperFactory.CreateInstance(WbConfigurationComponent.ConfigurationComponents[(uint)index], _wrapReferenceManager));
+                    configurationComponents.Add(ConfigMgrWrapperFactory.CreateInstance(WbConfigurationComponent.ConfigurationComponents[index], _wrapReferenceManager));
                 }
                 return configurationComponents;
             }
@@ -95,10 +95,10 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
             {
                 ICMAttributeColl cmAttributeColl = WbConfigurationComponent.Offsets;
                 var geometryAttributeList = new List<IGeometryAttribute>();
-                for (var index = 1; index <= cmAttributeColl.Count; index++)
+                for (uint index = 1; index <= cmAttributeColl.Count; index++)
                 {
                     var geometryAttribute = new GeometryAttributeWrapper(Configuration, this,
-                                                                         cmAttributeColl[(uint)index]);
+                                                                         cmAttributeColl[index]);
                     geometryAttributeList.Add(geometryAttribute);
                 }
                 return geometryAttributeList;
@@ -114,10 +114,10 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
             {
                 ICMAttributeColl cmAttributeColl = WbConfigurationComponent.SheetThicknesses;
                 var geometryAttributeList = new List<IGeometryAttribute>();
-                for (var index = 1; index <= cmAttributeColl.Count; index++)
+                for (uint index = 1; index <= cmAttributeColl.Count; index++)
                 {
                     var geometryAttribute = new GeometryAttributeWrapper(Configuration, this,
-                                                                         cmAttributeColl[(uint)index]);
+                                                                         cmAttributeColl[index]);
                     geometryAttributeList.Add(geometryAttribute);
                 }
                 return geometryAttributeList;
@@ -133,10 +133,10 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
             {
                 ICMAttributeColl cmAttributeColl = WbConfigurationComponent.FaceThicknesses;
                 var geometryAttributeList = new List<IGeometryAttribute>();
-                for (var index = 1; index <= cmAttributeColl.Count; index++)
+                for (uint index = 1; index <= cmAttributeColl.Count; index++)
                 {
                     var geometryAttribute = new GeometryAttributeWrapper(Configuration, this,
-                                                                         cmAttributeColl[(uint)index]);
+                                                                         cmAttributeColl[index]);
                     geometryAttributeList.Add(geometryAttribute);
                 }
                 return geometryAttributeList;
@@ -258,10 +258,10 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
         {
             ICMAttributeColl cmAttributeColl = WbConfigurationComponent.get_AttributesByName(attributeType, attributeName);
             var geometryAttributeList = new List<IGeometryAttribute>();
-            for (var index = 1; index <= cmAttributeColl.Count; index++)
+            for (uint index = 1; index <= cmAttributeColl.Count; index++)
             {
                 var geometryAttribute = new GeometryAttributeWrapper(Configuration, this,
-                                                                     cmAttributeColl[(uint)index]);
+                                                                     cmAttributeColl[index]);
                 geometryAttributeList.Add(geometryAttribute);
             }
             return geometryAttributeList;

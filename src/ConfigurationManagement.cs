@@ -285,7 +285,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
                     // may cover fewer configurations than were passed in.
                     if (configuration is ConfigurationWrapper configurationWrapper)
                     {
-                        ((_WBConfigurationCollClass)configurationsCollection).Add(configurationWrapper.WbConfiguration);
+                        configurationsCollection.Add(configurationWrapper.WbConfiguration);
                     }
                 }
 
@@ -407,8 +407,8 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
                 {
                     outerCompColl[i].IsDirty = 0;
                     var innerCompColl = outerCompColl[i].ConfigurationComponents;
-                    for (int j = 1; j <= innerCompColl.Count; j++)
-                        innerCompColl[(uint)j].IsDirty = 0;
+                    for (uint j = 1; j <= innerCompColl.Count; j++)
+                        innerCompColl[j].IsDirty = 0;
                 }
             }
 

@@ -29,7 +29,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
         private readonly IPartManager _partManager;
         private readonly IWrapReferenceManager _wrapReferenceManager;
 
-        private Melmedex.Common.Interop.WBConfigMgr.IWBConfiguration _wbConfiguration;
+        private IWBConfiguration _wbConfiguration;
         private bool _isDefaultConfiguration;
         private IModelTopologyQuery _modelTopologyQuery;
         private IModelGeometryQuery _modelGeometryQuery;
@@ -44,7 +44,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
         {
             // The part manager comes from the configuration manager, not from the configuration,
             // so it exists even when no configuration is attached yet.
-            _partManager = Study.Core.PartManagement.Logic.PmPartMgrWrapperFactory.CreateInstance(wbConfigurationManager.PartMgr);
+            _partManager = PmPartMgrWrapperFactory.CreateInstance(wbConfigurationManager.PartMgr);
             _wrapReferenceManager = wrapReferenceManager;
             WbConfigurationManager = wbConfigurationManager;
             WbConfiguration = wbConfiguration;

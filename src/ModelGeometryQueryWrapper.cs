@@ -22,9 +22,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
 
         public void GetSurfaceParamRange(IWrapGeometryReference reference,out Point2D minParam, out Point2D maxParam)
         {
-            // The cast assumes the factory returns an IGeometryReference for this wrapper. Any
-            // other reference kind throws InvalidCastException.
-            var geometricReference=(IGeometryReference)ReferenceManagerWrapperFactory.GetReference(reference);
+            var geometricReference=ReferenceManagerWrapperFactory.GetReference(reference);
 
             // The query fills caller-owned buffers. A surface parameter is (u, v), so each array
             // holds exactly two values.
@@ -41,7 +39,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
         public void EvaluateSurfaceProjection(IWrapGeometryReference reference, Point3D pointToProject, Point2D guessParam,
             out Point2D projectedParam, out Point3D projectedPoint)
         {
-            var geometricReference = (IGeometryReference)ReferenceManagerWrapperFactory.GetReference(reference);
+            var geometricReference = ReferenceManagerWrapperFactory.GetReference(reference);
 
             double[] prjParam = new double[2];
             double[] prjPoint = new double[3];
@@ -58,7 +56,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
 
         public void EvaluateSurfaceNormal(IWrapGeometryReference reference, Point2D projectedParam, out Point3D projectedNormal)
         {
-            var geometricReference = (IGeometryReference)ReferenceManagerWrapperFactory.GetReference(reference);
+            var geometricReference = ReferenceManagerWrapperFactory.GetReference(reference);
 
             double[] prjNormal = new double[3];
             var geometryQueries = new GeometryQueries();
@@ -72,7 +70,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
 
         public void GetCurveParamRange(IWrapGeometryReference reference, out double minParam, out double maxParam)
         {
-            var geometricReference = (IGeometryReference)ReferenceManagerWrapperFactory.GetReference(reference);
+            var geometricReference = ReferenceManagerWrapperFactory.GetReference(reference);
 
             var geometryQueries = new GeometryQueries();
             // The curve range comes back directly through out parameters, so no buffer conversion
@@ -83,7 +81,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
         public void EvaluateCurveProjection(IWrapGeometryReference reference, Point3D pointToProject, double guessParam, out double projectedParam,
             out Point3D projectedPoint)
         {
-            var geometricReference = (IGeometryReference)ReferenceManagerWrapperFactory.GetReference(reference);
+            var geometricReference = ReferenceManagerWrapperFactory.GetReference(reference);
 
             double[] prjPoint = new double[3];
 
@@ -98,7 +96,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
 
         public void EvaluateCurvePosition(IWrapGeometryReference reference, double param, out Point3D evaluatedPoint)
         {
-            var geometricReference = (IGeometryReference)ReferenceManagerWrapperFactory.GetReference(reference);
+            var geometricReference = ReferenceManagerWrapperFactory.GetReference(reference);
 
             double[] evalPoint = new double[3];
 
@@ -111,7 +109,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
 
         public void EvaluateCurveTangent(IWrapGeometryReference reference, double param, out Point3D evaluatedPoint)
         {
-            var geometricReference = (IGeometryReference)ReferenceManagerWrapperFactory.GetReference(reference);
+            var geometricReference = ReferenceManagerWrapperFactory.GetReference(reference);
 
             double[] evalPoint = new double[3];
 
@@ -169,7 +167,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
         /// </summary>
         private ICollection<double> GetDoubleData(IWrapGeometryReference reference)
         {
-            var geometricReference = (IGeometryReference)ReferenceManagerWrapperFactory.GetReference(reference);
+            var geometricReference = ReferenceManagerWrapperFactory.GetReference(reference);
 
             var geometryQueries = new GeometryQueries();
 

@@ -304,11 +304,10 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
 
         private object GetCell(IWrapGeometryReference geometryReference)
         {
-            // The id goes through int and then uint. Either way, the topology id comes from the
-            // owning part.
-            var geometricReferenceId = (int) geometryReference.Id;
+            // The id is narrowed to uint, and the topology id comes from the owning part.
+            var geometricReferenceId = (uint)geometryReference.Id;
             var part = GetPart(geometryReference);
-            var topoId = part.GetTopoId((uint) geometricReferenceId);
+            var topoId = part.GetTopoId(geometricReferenceId);
             var brep = part.BRep;
             // Returns null when the part has no boundary representation or no cell matches the
             // topology id. Callers test the result with is-patterns.

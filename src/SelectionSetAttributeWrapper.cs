@@ -23,7 +23,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
         }
 
         /// <inheritdoc cref="ISelectionSetAttribute.References"/>
-        public System.Collections.Generic.ICollection<IWrapReference> References
+        public ICollection<IWrapReference> References
         {
             get
             {
@@ -39,7 +39,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
                     // Every reference is resolved as a body, whatever geometry type it actually
                     // points to.
                     references.Add(_referenceManager.GetReference(EntityType.EntityBody,
-                        (ulong)anReferenceColl[i].GeomReferenceId));
+                        anReferenceColl[i].GeomReferenceId));
                 }
 
                 return references;

@@ -23,11 +23,10 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
 
                 var components = new List<ISuppressComponent>();
 
-                // The interop collection is 1-based; each item is wrapped through the factory and
-                // cast, so the factory must return an ISuppressComponent.
+                // The interop collection is 1-based; each item is wrapped through the factory.
                 for (uint i = 1; i <= anSuppressedComponents.Count; i++)
                 {
-                    components.Add((ISuppressComponent) ConfigMgrWrapperFactory.CreateInstance(anSuppressedComponents[i]));
+                    components.Add(ConfigMgrWrapperFactory.CreateInstance(anSuppressedComponents[i]));
                 }
 
                 return components;

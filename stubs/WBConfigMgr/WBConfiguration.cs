@@ -44,12 +44,7 @@ namespace Melmedex.Common.Interop.WBConfigMgr
     {
     }
 
-    public interface _WBConfigurationCollClass : IWBConfigurationColl
-    {
-        void Add(IWBConfiguration configuration);
-    }
-
-    public class WBConfigurationColl : AnsColl<IWBConfiguration>, _WBConfigurationCollClass
+    public class WBConfigurationColl : AnsColl<IWBConfiguration>, IWBConfigurationColl
     {
     }
 
