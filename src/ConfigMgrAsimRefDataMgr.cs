@@ -53,7 +53,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
                 // An empty map yields zero, because Max throws on an empty sequence; otherwise
                 // this is the largest low-level reference id stored, not the largest per-family
                 // id.
-                return _asimReferences.Count == 0 ? new ulong() : _asimReferences.Values.Max();
+                return _asimReferences.Count == 0 ? 0 : _asimReferences.Values.Max();
             }
         }
 

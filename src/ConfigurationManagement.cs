@@ -46,11 +46,10 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
             {
                 _configMgr = wbConfigMgr;
                 _meshMgr = wbMeshMgr;
-                // The mesh manager must be attached to the native manager before line 57 reads it
-                // back for the MeshManager wrapper.
+                // The mesh manager must be attached to the native manager before the MeshManager
+                // wrapper below reads it back.
                 _configMgr.MeshManager = _meshMgr;
-                var partManager = _configMgr.PartMgr;
-                _partManager = PmPartMgrWrapperFactory.CreateInstance(partManager);
+                _partManager = PmPartMgrWrapperFactory.CreateInstance(_configMgr.PartMgr);
                 CreateConstructionGeometry = new CreateConstructionGeometry(wbConfigMgr);
                 MeshManager = new MeshManager(_configMgr.MeshManager);
                 PersistenceManager = new PersistenceManager(_configMgr.PersistenceMgr);
@@ -198,8 +197,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
             /// <returns>Id of reference created</returns>
             public uint CreateReference(EntityType entityType, uint entityId, IConfiguration configuration, IProvideJournalingInfo provideJournalingInfo = null, ReferenceFamilyLabel referenceFamilyLabel = ReferenceFamilyLabel.Unknown)
             {
-                var reference = _configMgr.CreateReference(entityType, entityId);
-                return reference;
+                return _configMgr.CreateReference(entityType, entityId);
             }
 
             /// <summary>
@@ -208,8 +206,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
             /// <returns>Configuration created</returns>
             public IConfiguration CreateEmptyConfiguration()
             {
-                var iWBConfiguration = ConfigMgrWrapperFactory.CreateInstance(_configMgr, null, _wrapReferenceManager);
-                return iWBConfiguration;
+                return ConfigMgrWrapperFactory.CreateInstance(_configMgr, null, _wrapReferenceManager);
             }
 
             /// <summary>
@@ -237,8 +234,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
                 // returns null and leaves piPairs empty but not null.
                 if (partManager is PartManager part)
                 {
-                    var prtManager = part.PmPartMgr ;
-                    var retVal = _configMgr.SynchFromPartManager(prtManager, out Melmedex.Common.Interop.AnsCoreObjects.IAnsUINTUINTPairColl pairColl);
+                    var retVal = _configMgr.SynchFromPartManager(part.PmPartMgr, out Melmedex.Common.Interop.AnsCoreObjects.IAnsUINTUINTPairColl pairColl);
                     // The native pair collection is also 1-based; each Key and Value pair becomes
                     // one tuple in piPairs.
                     for (uint i = 1; i <= pairColl.Count; ++i)
@@ -246,7 +242,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
                         piPairs.Add(new Tuple<uint, uint>(pairColl[i].Key, pairColl[i].Value));
                     }
 
-                    return ConfigMgrWrapperFactory.CreateInstance(_configMgr, retVal, _wrapReferenceManager); ;
+                    return ConfigMgrWrapperFactory.CreateInstance(_configMgr, retVal, _wrapReferenceManager);
                 }
 
                 return null;

@@ -187,14 +187,13 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
         public SurfaceType GetSurfaceType(IWrapGeometryReference geometryReference)
         {
             // Unknown is returned when the cell is missing or is not a face.
-            var type = SurfaceType.Unknown;
             var cell = GetCell(geometryReference);
             if (cell is IFace face)
             {
                 return face.SurfaceType;
             }
 
-            return type;
+            return SurfaceType.Unknown;
         }
         
         /// <summary>

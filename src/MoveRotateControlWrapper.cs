@@ -27,9 +27,8 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
             // remove of single items.
             set
             {
-                var inputList = value;
                 var wbMoveRotateComponentColl = new WBMoveRotateComponentColl();
-                foreach (var item in inputList)
+                foreach (var item in value)
                 {
                     // Only MoveRotateComponent items carry an interop object. Any other item is
                     // skipped without an error.

@@ -34,12 +34,11 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
 
             set
             {
-                var components = value;
                 // A new collection replaces the existing components entirely rather than merging
                 // with them.
                 var suppressComponentColl = new WBSuppressComponentColl();
 
-                foreach (var suppressComponent in components)
+                foreach (var suppressComponent in value)
                 {
                     // Components not created as SuppressComponent have no interop object and are
                     // dropped from the assignment.
