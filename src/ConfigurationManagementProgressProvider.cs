@@ -84,12 +84,12 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
         {
             // The native progress event can only be reached through the concrete
             // ConfigurationManagement and its part manager; any other type returns null.
-            if (!(modelManagement is ConfigurationManagement wbConfigurationManagement))
+            if (!(modelManagement is ConfigurationManagement configurationManagement))
             {
                 return null;
             }
 
-            var pmPartMgr = wbConfigurationManagement.ConfigMgr.PartMgr;
+            var pmPartMgr = configurationManagement.ConfigMgr.PartMgr;
 
             Common.Interop.AnsCoreObjects.INoMarshalAnsDelegate progressInvoke = null;
             if (pmPartMgr != null)

@@ -287,9 +287,9 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
 
         public IConfigurationComponent GetConfigurationComponentById(uint rootId)
         {
-            var wbCmAttributes = WbConfiguration.get_ConfigurationComponent(rootId);
+            var wbConfigurationComponent = WbConfiguration.get_ConfigurationComponent(rootId);
             // A null native component gives null instead of an empty wrapper.
-            return wbCmAttributes != null ? ConfigMgrWrapperFactory.CreateInstance(wbCmAttributes, _wrapReferenceManager) : null;
+            return wbConfigurationComponent != null ? ConfigMgrWrapperFactory.CreateInstance(wbConfigurationComponent, _wrapReferenceManager) : null;
         }
 
         public ICollection<ISelectionSetAttribute> GetRootSelectionSets(bool allowMixed, uint rootId)
@@ -432,11 +432,11 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
             pmPartManager.PmPartMgr.SetPref(preferenceType, preferenceValue);
         }
 
-        public void UpdateRegionCatalogSource(uint sourceId, IRegionCatalogInfo configMgrRegionCatalogDataData)
+        public void UpdateRegionCatalogSource(uint sourceId, IRegionCatalogInfo regionCatalogInfo)
         {
             // A direct cast: any other IRegionCatalogInfo implementation throws instead of being
             // skipped; only null skips the update.
-            var wrapper = (RegionCatalogInfoWrapper)configMgrRegionCatalogDataData;
+            var wrapper = (RegionCatalogInfoWrapper)regionCatalogInfo;
             if (wrapper != null)
             {
                 WbConfiguration.UpdateRegionCatalogSource(sourceId, wrapper.RegionCatalogData);

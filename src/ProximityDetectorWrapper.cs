@@ -29,12 +29,12 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
             // The suppressed component ids and body reference ids are copied into interop
             // collections in the same order they arrive.
             var ansUintCollSuppressedComps = new AnsUINTColl();
-            foreach (var IDs in suppressedComps)
-                ansUintCollSuppressedComps.Add(IDs);
+            foreach (var suppressedComp in suppressedComps)
+                ansUintCollSuppressedComps.Add(suppressedComp);
 
             var ansUintCollSuppressedBodyRef = new AnsUINTColl();
-            foreach (var IDs in suppressedBodyRefs)
-                ansUintCollSuppressedBodyRef.Add(IDs);
+            foreach (var suppressedBodyRef in suppressedBodyRefs)
+                ansUintCollSuppressedBodyRef.Add(suppressedBodyRef);
 
 
             ICollection<IManageProximityPair> proximityPairColl = new List<IManageProximityPair>();

@@ -42,8 +42,8 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
                 {
                     // Components not created as SuppressComponent have no interop object and are
                     // dropped from the assignment.
-                    if (suppressComponent is SuppressComponent suppressComponent1)
-                        suppressComponentColl.Add(suppressComponent1.WbSuppressComponent);
+                    if (suppressComponent is SuppressComponent wrapper)
+                        suppressComponentColl.Add(wrapper.WbSuppressComponent);
                 }
 
                 _wbSuppressControl.Components = suppressComponentColl;

@@ -40,7 +40,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Contracts
         BoxMinMax GetBoundingBox(int transform, int useVisibility);
         void SetCADSourceData(uint sourceId, string newCadFileName);
         void SetPreference(PreferenceType preferenceType, object preferenceValue);
-        void UpdateRegionCatalogSource(uint sourceId, IRegionCatalogInfo configMgrRegionCatalogDataData);
+        void UpdateRegionCatalogSource(uint sourceId, IRegionCatalogInfo regionCatalogInfo);
         void SaveToPmdbFile(string pmdbFilePath);
         IEnumerable<string> GetErrors();
         IEnumerable<string> GetWarnings();
