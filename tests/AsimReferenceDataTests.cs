@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
-    /// <summary>Job 13: ASIM reference data.</summary>
+    /// <summary>ASIM reference data.</summary>
     public class AsimReferenceDataTests
     {
         private const ReferenceFamilyLabel Geometry = ReferenceFamilyLabel.Geometry;

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
-    /// <summary>Job 2: component and root details.</summary>
+    /// <summary>Component and root details.</summary>
     public class ComponentTests
     {
         [Fact]

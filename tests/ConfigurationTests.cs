@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
-    /// <summary>Job 1: configurations.</summary>
+    /// <summary>Configurations.</summary>
     public class ConfigurationTests
     {
         [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
-    /// <summary>Job 6: construction geometry.</summary>
+    /// <summary>Construction geometry.</summary>
     public class ConstructionGeometryTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
-    /// <summary>Job 9: suppress and move-rotate controls.</summary>
+    /// <summary>Suppress and move-rotate controls.</summary>
     public class ControlTests
     {
         private static readonly Transform4x4 MoveTen = new Transform4x4(new double[] { 1, 0, 0, 10, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 });

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
-    /// <summary>Job 15: dependency registration.</summary>
+    /// <summary>Dependency registration.</summary>
     public class DependencyRegistrationTests
     {
         [Fact]

@@ -9,7 +9,7 @@ using static Melmedex.Study.Core.ReferenceManager.Contracts.Enums.WrappedTopolog
 
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
-    /// <summary>Job 8: geometry queries and the primitive box update.</summary>
+    /// <summary>Geometry queries and the primitive box update.</summary>
     public class GeometryQueryTests
     {
         [Fact]

@@ -35,7 +35,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
         protected override object Invoke(MethodInfo targetMethod, object[] args) => null;
     }
 
-    /// <summary>Job 14: import progress.</summary>
+    /// <summary>Import progress.</summary>
     public class ImportProgressTests
     {
         [Fact]

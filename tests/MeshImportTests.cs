@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
-    /// <summary>Job 11: region catalogs and mesh imports.</summary>
+    /// <summary>Region catalogs and mesh imports.</summary>
     public class MeshImportTests
     {
         private class OtherRegionCatalogInfo : IRegionCatalogInfo

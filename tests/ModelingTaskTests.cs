@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
-    /// <summary>Job 4: modelling-task sync, import settings and messages, source updates.</summary>
+    /// <summary>Modelling-task sync, import settings and messages, source updates.</summary>
     public class ModelingTaskTests
     {
         private class Connection : IModelingConnection

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
-    /// <summary>Job 3: save/load, pmdb, dirty flags, Clear and Dispose.</summary>
+    /// <summary>Save/load, pmdb, dirty flags, Clear and Dispose.</summary>
     public class PersistenceFileTests
     {
         private static string TempDirectory() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;

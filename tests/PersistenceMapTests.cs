@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
-    /// <summary>Job 12: persistence maps.</summary>
+    /// <summary>Persistence maps.</summary>
     public class PersistenceMapTests
     {
         [Fact]

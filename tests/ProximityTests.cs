@@ -7,7 +7,7 @@ using Xunit;
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
     /// <summary>
-    /// Job 10: proximity. The boxes are 4 apart; their joint box's diagonal is 7.
+    /// Proximity. The boxes are 4 apart; their joint box's diagonal is 7.
     /// </summary>
     public class ProximityTests
     {

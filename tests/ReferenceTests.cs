@@ -12,7 +12,7 @@ using static Melmedex.Study.Core.ReferenceManager.Contracts.Enums.WrappedTopolog
 
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
-    /// <summary>Job 5: references.</summary>
+    /// <summary>References.</summary>
     public class ReferenceTests
     {
         internal static IWrapReference Reference(ConfigurationManagement manager, IConfiguration configuration, EntityType type, uint entityId) =>

@@ -11,7 +11,7 @@ using static Melmedex.Study.Core.ReferenceManager.Contracts.Enums.WrappedTopolog
 
 namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
 {
-    /// <summary>Job 7: topology queries on BoxA (0 0 0 to 1 2 3).</summary>
+    /// <summary>Topology queries on BoxA (0 0 0 to 1 2 3).</summary>
     public class TopologyQueryTests
     {
         private static double[] Corners(BoxMinMax box) => box.GetMinCoord().VectorToArray().Concat(box.GetMaxCoord().VectorToArray()).ToArray();
