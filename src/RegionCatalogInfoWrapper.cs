@@ -1,3 +1,4 @@
+using System;
 using Melmedex.Common.Interop.WBConfigMgr;
 using Melmedex.Study.Core.CfgMgmt.Contracts;
 
@@ -43,7 +44,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic
             set => _regionCatalogData.ImportOptions = value;
         }
 
-        public nint RegionCatalog
+        public IntPtr RegionCatalog
         {
             get => _regionCatalogData.RegionCatalog;
             set => _regionCatalogData.RegionCatalog = value;

@@ -18,7 +18,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Logic.Tests
             public string FileName { get; set; }
             public string FileType { get; set; }
             public string ImportOptions { get; set; }
-            public nint RegionCatalog { get; set; }
+            public IntPtr RegionCatalog { get; set; }
             public string UnitString { get; set; }
             public bool UsePersistence { get; set; }
         }

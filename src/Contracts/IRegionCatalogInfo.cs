@@ -1,3 +1,5 @@
+using System;
+
 namespace Melmedex.Study.Core.CfgMgmt.Contracts
 {
     /// <summary>
@@ -8,7 +10,7 @@ namespace Melmedex.Study.Core.CfgMgmt.Contracts
         string FileName { get; set; }
         string FileType { get; set; }
         string ImportOptions { get; set; }
-        nint RegionCatalog { get; set; }
+        IntPtr RegionCatalog { get; set; }
         string UnitString { get; set; }
         bool UsePersistence { get; set; }
     }

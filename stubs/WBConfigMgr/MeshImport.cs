@@ -16,7 +16,7 @@ namespace Melmedex.Common.Interop.WBConfigMgr
         string FileName { get; set; }
         string FileType { get; set; }
         string ImportOptions { get; set; }
-        nint RegionCatalog { get; set; }
+        IntPtr RegionCatalog { get; set; }
         string UnitString { get; set; }
         int UsePersistence { get; set; }
     }
@@ -26,7 +26,7 @@ namespace Melmedex.Common.Interop.WBConfigMgr
         public string FileName { get; set; }
         public string FileType { get; set; }
         public string ImportOptions { get; set; }
-        public nint RegionCatalog { get; set; }
+        public IntPtr RegionCatalog { get; set; }
         public string UnitString { get; set; }
         public int UsePersistence { get; set; }
     }
